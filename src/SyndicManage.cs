@@ -54,8 +54,7 @@ namespace ALSALIO.SyndicManage.BLL
                 DatabaseFacade dbHelper = new DatabaseFacade();
                 // The result is named "LsSyndic" so that SaveSyndicInfo recognises it and merges
                 // it into the table schema when it is sent back.
-                var dt = dbHelper.GetDataTable(cmdBld, "LsSyndic");
-                return dt;
+                return dbHelper.GetDataTable(cmdBld, "LsSyndic");
             }
             catch (Exception ex)
             {
@@ -73,8 +72,7 @@ namespace ALSALIO.SyndicManage.BLL
         /// </summary>
         public DataTable GetTableStructureByTableName(string tableName)
         {
-            var dt = new DatabaseFacade().GetTableStructure(tableName);
-            return dt;
+            return new DatabaseFacade().GetTableStructure(tableName);
         }
 
         /// <summary>
@@ -134,8 +132,7 @@ namespace ALSALIO.SyndicManage.BLL
                 // statistics sub-report; the table is still named "LsSyndic".
                 IDbCommandBuilder cmdBld = DbCommandBuilderFactory.GetStoredPrucedureDbCommandBuilder("GetSyndicByInfos", param);
                 DatabaseFacade dbHelper = new DatabaseFacade();
-                var dt = dbHelper.GetDataTable(cmdBld, "LsSyndic");
-                return dt;
+                return dbHelper.GetDataTable(cmdBld, "LsSyndic");
             }
             catch (Exception ex)
             {
@@ -159,8 +156,7 @@ namespace ALSALIO.SyndicManage.BLL
                 // exactly as it is spelled.
                 IDbCommandBuilder cmdBld = DbCommandBuilderFactory.GetSelectDbCommandBuilder(null, "LsSyndicDept", param);
                 DatabaseFacade dbHelper = new DatabaseFacade();
-                var dt = dbHelper.GetDataTable(cmdBld, "LsSyndicDept");
-                return dt;
+                return dbHelper.GetDataTable(cmdBld, "LsSyndicDept");
             }
             catch (Exception ex)
             {
